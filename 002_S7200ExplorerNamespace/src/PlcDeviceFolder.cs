@@ -1,0 +1,20 @@
+using CommDeviceManagement;
+using Interop.CComm200;
+
+namespace S7200ExplorerNamespace
+{
+	/// <summary>
+	/// A PLC on the network.
+	/// </summary>
+	public class PlcDeviceFolder : DeviceFolderBase
+	{
+		protected eCOMM200_BASE_PLC_TYPES m_eBasePlcType;
+
+		public PlcDeviceFolder( byte[][] PathData, string strDisplayName, LogicalAddress cAddress, eCOMM200_BASE_PLC_TYPES eBasePlcType ) : base( cAddress, strDisplayName )
+		{
+			m_byaParentPathData = PathData;
+			m_eBasePlcType = eBasePlcType;
+			SetPidlType( ePidlTypes.Plc );
+		}
+	}
+}
