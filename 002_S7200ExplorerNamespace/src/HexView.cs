@@ -17,6 +17,7 @@ namespace S7200ExplorerNamespace
 			Width = 600;
 			ListBox cList = new ListBox();
 			cList.Dock = DockStyle.Fill;
+			cList.HorizontalScrollbar = true;
 			cList.Font = new Font( FontFamily.GenericMonospace, 9 );
 			for( int i = 1; i < cRows.Count; ++i )
 			{
