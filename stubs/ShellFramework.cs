@@ -135,9 +135,8 @@ namespace WindowsShell.Nspace
 		}
 
 		/// <summary>How the shell re-creates an item from the last segment of its ID list.</summary>
-		public IFolderObject RestoreFromSegment( byte[][] byaParentPathData, byte[] abySegment )
+		public IFolderObject RestoreFromSegment( byte[] abySegment )
 		{
-			m_byaParentPathData = byaParentPathData;
 			m_byaPathData = null;
 			m_bFromShortcut = abySegment[0] != 0;
 			byte[] abyItem = new byte[abySegment.Length - 1];

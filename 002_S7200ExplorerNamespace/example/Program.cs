@@ -24,20 +24,19 @@ namespace S7200ExplorerNamespace.Example
 				return;
 			}
 			ArrayList cItems = NetworkFolder.IdentifyDevices();
-			cItems.Sort( Comparer<object>.Create( ( a, b ) => ((IFolderObject) a).CompareTo( new DevAddrColumn(), (IFolderObject) b )));
-			foreach( DeviceFolderBase cItem in cItems )
+			if( args.Length == 0 )
 			{
-				if( args.Length == 0 || cItem.Address == args[0] )
+				cItems.Sort( Comparer<object>.Create( ( a, b ) => ((IFolderObject) a).CompareTo( new DevAddrColumn(), (IFolderObject) b )));
+				foreach( DeviceFolderBase cListed in cItems )
 				{
-					Show( cItem );
+					Show( cListed );
 				}
+				return;
 			}
-			if( args.Length == 2 )
-			{
-				DeviceFolderBase cItem = cItems.Cast<DeviceFolderBase>().First( d => d.Address == args[0] );
-				Console.ReadLine();
-				cItem.MenuItems.First( m => m.Text == args[1] ).Invoke();
-			}
+			DeviceFolderBase cItem = cItems.Cast<DeviceFolderBase>().First( d => d.Address == args[0] );
+			Show( cItem );
+			Console.ReadLine();
+			cItem.MenuItems.First( m => m.Text == args[1] ).Invoke();
 		} // Main
 
 		/// <summary>Restores the item from the last segment of the link's ID list, as the shell does.</summary>
@@ -49,7 +48,7 @@ namespace S7200ExplorerNamespace.Example
 			byte[][] byaParentPathData = link.IDList.Take( link.IDList.Length - 1 ).ToArray();
 			byte[] abySegment = link.IDList[link.IDList.Length - 1];
 			DeviceFolderBase cItem = DeviceFolderBase.CreateFromId( new LogicalAddress(), byaParentPathData, (ePidlTypes) BitConverter.ToInt32( abySegment, 1 ));
-			cItem.RestoreFromSegment( byaParentPathData, abySegment );
+			cItem.RestoreFromSegment( abySegment );
 			Show( cItem );
 		}
 

@@ -96,8 +96,8 @@ namespace S7200ExplorerNamespace.Tests
 			Assert.Equal( 1, link.IDList[1][0] );
 			Assert.Equal( byaPathData[1].Skip( 1 ), link.IDList[1].Skip( 1 ));
 
-			DeviceFolderBase cRestored = DeviceFolderBase.CreateFromId( new LogicalAddress(), null, ePidlTypes.Plc );
-			cRestored.RestoreFromSegment( link.IDList.Take( 1 ).ToArray(), link.IDList[1] );
+			DeviceFolderBase cRestored = DeviceFolderBase.CreateFromId( new LogicalAddress(), link.IDList.Take( 1 ).ToArray(), ePidlTypes.Plc );
+			cRestored.RestoreFromSegment( link.IDList[1] );
 			Assert.Equal( "(7) CPU 226 LINK TEST", cRestored.DisplayName );
 			Assert.Equal( new[] { "Explore", "Open" }, MenuTexts( cRestored ));
 		}
