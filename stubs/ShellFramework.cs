@@ -56,13 +56,11 @@ namespace WindowsShell.Nspace
 	public class ShellMenuItem
 	{
 		public readonly string Text;
-		public readonly string HelpText;
 		private EventHandler m_cHandler;
 
 		public ShellMenuItem( string strText, string strHelpText, EventHandler cHandler )
 		{
 			Text = strText;
-			HelpText = strHelpText;
 			m_cHandler = cHandler;
 		}
 

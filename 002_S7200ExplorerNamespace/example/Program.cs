@@ -26,7 +26,8 @@ namespace S7200ExplorerNamespace.Example
 			ArrayList cItems = NetworkFolder.IdentifyDevices();
 			if( args.Length == 0 )
 			{
-				cItems.Sort( Comparer<object>.Create( ( a, b ) => ((IFolderObject) a).CompareTo( new DevAddrColumn(), (IFolderObject) b )));
+				DevAddrColumn cAddress = new DevAddrColumn();
+				cItems.Sort( Comparer<object>.Create( ( a, b ) => ((IFolderObject) a).CompareTo( cAddress, (IFolderObject) b )));
 				foreach( DeviceFolderBase cListed in cItems )
 				{
 					Show( cListed );

@@ -8,12 +8,9 @@ namespace S7200ExplorerNamespace
 	/// </summary>
 	public class PlcDeviceFolder : DeviceFolderBase
 	{
-		protected eCOMM200_BASE_PLC_TYPES m_eBasePlcType;
-
 		public PlcDeviceFolder( byte[][] PathData, string strDisplayName, LogicalAddress cAddress, eCOMM200_BASE_PLC_TYPES eBasePlcType ) : base( cAddress, strDisplayName )
 		{
 			m_byaParentPathData = PathData;
-			m_eBasePlcType = eBasePlcType;
 			SetPidlType( ePidlTypes.Plc );
 		}
 	}
