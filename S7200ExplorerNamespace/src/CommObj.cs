@@ -47,11 +47,11 @@ namespace CommUtils
 			}
 			int nSize = Marshal.SizeOf( typeof( sCOMM200_DEVICE_LIFE_LIST ));
 			pDevices = Marshal.AllocCoTaskMem( nSize * Math.Max( aDevices.Length, 1 ));
-			UnmanagedPtr pTmp = new UnmanagedPtr( pDevices, nSize );
+			UnmanagedPtr pEntry = new UnmanagedPtr( pDevices, nSize );
 			foreach( sCOMM200_DEVICE_LIFE_LIST cdl in aDevices )
 			{
-				Marshal.StructureToPtr( cdl, (IntPtr) pTmp, false );
-				++pTmp;
+				Marshal.StructureToPtr( cdl, (IntPtr) pEntry, false );
+				++pEntry;
 			}
 			nDevices = aDevices.Length;
 			return true;

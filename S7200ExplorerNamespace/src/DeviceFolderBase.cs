@@ -163,26 +163,26 @@ namespace S7200ExplorerNamespace
 		public void EventHandlerViewPidls( object sender, System.EventArgs args )
 		{
 			IEnumerator enumerator = PathData.GetEnumerator();
-			ArrayList strings = new ArrayList();
-			strings.Add( "Pidls for " + DisplayName );
+			ArrayList rows = new ArrayList();
+			rows.Add( "Pidls for " + DisplayName );
 			int i = 0;
 			while( enumerator.MoveNext())
 			{
-				ArrayList arr = new ArrayList();
-				byte[] ab = ((byte[]) enumerator.Current );
-				IEnumerator enum2 = ab.GetEnumerator();
-				while( enum2.MoveNext())
+				ArrayList row = new ArrayList();
+				byte[] segment = (byte[]) enumerator.Current;
+				IEnumerator byteEnumerator = segment.GetEnumerator();
+				while( byteEnumerator.MoveNext())
 				{
-					arr.Add((byte) enum2.Current );
+					row.Add( byteEnumerator.Current );
 				}
 				// The row index is inserted as a string ahead of the bytes to label each PIDL
 				// segment in the hex view.
-				arr.Insert( 0, i.ToString());
-				strings.Add( arr );
+				row.Insert( 0, i.ToString());
+				rows.Add( row );
 				++i;
 			}
 
-			HexView hv = new HexView( ref strings );
+			HexView hv = new HexView( ref rows );
 			hv.ShowDialog();
 		} // EventHandlerViewPidls
 
@@ -281,22 +281,22 @@ namespace S7200ExplorerNamespace
 		/// <param name="cAddress"></param>
 		/// <param name="eType"></param>
 		/// <returns>Pointer to the newly created PIDL item.</returns>
-		public static DeviceFolderBase CreateFromId( LogicalAddress cAddress, byte[][] PathData, ePidlTypes eType )
+		public static DeviceFolderBase CreateFromId( LogicalAddress cAddress, byte[][] byaParentPathData, ePidlTypes eType )
 		{
 			DeviceFolderBase pItem = null;
 			// Td, Unknown and Missing all become an UnknownDeviceFolder; any other type returns
 			// null, so callers must check the result.
 			if( eType == ePidlTypes.Plc )
 			{
-				pItem = new PlcDeviceFolder( PathData, "", cAddress, eCOMM200_BASE_PLC_TYPES.eCOMM200_BASE_PLC_TYPE_UNKNOWN );
+				pItem = new PlcDeviceFolder( byaParentPathData, "", cAddress, eCOMM200_BASE_PLC_TYPES.eCOMM200_BASE_PLC_TYPE_UNKNOWN );
 			}
 			else if( eType == ePidlTypes.Td || eType == ePidlTypes.Unknown || eType == ePidlTypes.Missing )
 			{
-				pItem = new UnknownDeviceFolder( PathData, StringUtils.GetString("_UnknownDevice"), cAddress, eType );
+				pItem = new UnknownDeviceFolder( byaParentPathData, StringUtils.GetString("_UnknownDevice"), cAddress, eType );
 			}
 			else if( eType == ePidlTypes.NoDevices )
 			{
-				pItem = new NoDevicesItem( PathData, cAddress );
+				pItem = new NoDevicesItem( byaParentPathData, cAddress );
 			}
 			return pItem;
 		} // CreateFromId
@@ -353,7 +353,7 @@ namespace S7200ExplorerNamespace
 			// RmDir is the result unless the device is found at this address with a matching name,
 			// so an absent device, a failed open or a failed query all report the item as removed;
 			// 0 means unchanged.
-			ShellChangeEvents errNo = ShellChangeEvents.RmDir; // normal state, unknown device at address
+			ShellChangeEvents changeEvent = ShellChangeEvents.RmDir; // normal state, unknown device at address
 
 			// access our commObj to query this devices identity.
 			using( CommObj commObj = new CommObj())
@@ -371,12 +371,12 @@ namespace S7200ExplorerNamespace
 							if( nDevices != 0 )
 							{
 								sCOMM200_DEVICE_LIFE_LIST cdl;
-								// UnmanagedPtr is built with the structure size so that ++pTmp
+								// UnmanagedPtr is built with the structure size so that ++pEntry
 								// below steps to the next entry in the unmanaged array.
-								UnmanagedPtr pTmp = new UnmanagedPtr( p_sCOMM200_DEVICE_LIFE_LIST, Marshal.SizeOf( typeof( sCOMM200_DEVICE_LIFE_LIST )));
+								UnmanagedPtr pEntry = new UnmanagedPtr( p_sCOMM200_DEVICE_LIFE_LIST, Marshal.SizeOf( typeof( sCOMM200_DEVICE_LIFE_LIST )));
 								for( int i = 0; i < nDevices; ++i )
 								{
-									cdl = (sCOMM200_DEVICE_LIFE_LIST) Marshal.PtrToStructure((IntPtr) pTmp, typeof( sCOMM200_DEVICE_LIFE_LIST ));
+									cdl = (sCOMM200_DEVICE_LIFE_LIST) Marshal.PtrToStructure((IntPtr) pEntry, typeof( sCOMM200_DEVICE_LIFE_LIST ));
 									LogicalAddress cAddress = new LogicalAddress( ref cdl, 0 );
 									if( cAddress == m_cAddress )
 									{
@@ -395,7 +395,7 @@ namespace S7200ExplorerNamespace
 										displayName = displayName.Replace(" REL", " - REL");
 										if( m_strDisplayName == displayName )
 										{
-											errNo = 0;
+											changeEvent = 0;
 											break;
 										}
 
@@ -406,25 +406,25 @@ namespace S7200ExplorerNamespace
 										{
 											case eCOMM200_BASE_PLC_TYPES.eCOMM200_BASE_PLC_TYPE_222:
 												if (displayName.CompareTo("UNKNOWN") == 0)
-													errNo = 0;
+													changeEvent = 0;
 												else
-													errNo = ShellChangeEvents.RmDir;
+													changeEvent = ShellChangeEvents.RmDir;
 												break;
 											case eCOMM200_BASE_PLC_TYPES.eCOMM200_BASE_PLC_TYPE_224:
 												if (displayName.CompareTo("UNKNOWN") == 0)
-													errNo = 0;
+													changeEvent = 0;
 												else
-													errNo = ShellChangeEvents.RmDir;
+													changeEvent = ShellChangeEvents.RmDir;
 												break;
 											default:
-												errNo = ShellChangeEvents.RmDir;
+												changeEvent = ShellChangeEvents.RmDir;
 												break;
 										}
 										// Only the first entry at this address is examined.
 										break;
 									}
 
-									++pTmp;
+									++pEntry;
 								}
 							}
 
@@ -451,7 +451,7 @@ namespace S7200ExplorerNamespace
 				}
 			}
 
-			return errNo;
+			return changeEvent;
 		} // CheckChangeEvent
 
 
@@ -492,11 +492,11 @@ namespace S7200ExplorerNamespace
 		{
 			get
 			{
-				string tmp = Address;
-				if( tmp == null )
+				string address = Address;
+				if( address == null )
 					return m_strDisplayName;
 				// Yields "(address) name"; with no address string only the bare name is shown.
-				return "(" + Address + ") " + m_strDisplayName;
+				return "(" + address + ") " + m_strDisplayName;
 			}
 			set
 			{

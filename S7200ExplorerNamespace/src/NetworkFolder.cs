@@ -35,14 +35,14 @@ namespace S7200ExplorerNamespace
 				IntPtr p_sCOMM200_DEVICE_LIFE_LIST;
 				if( commObj.Open() && commObj.GetDeviceIdentities( out p_sCOMM200_DEVICE_LIFE_LIST, out nDevices, false ))
 				{
-					UnmanagedPtr pTmp = new UnmanagedPtr( p_sCOMM200_DEVICE_LIFE_LIST, Marshal.SizeOf( typeof( sCOMM200_DEVICE_LIFE_LIST )));
+					UnmanagedPtr pEntry = new UnmanagedPtr( p_sCOMM200_DEVICE_LIFE_LIST, Marshal.SizeOf( typeof( sCOMM200_DEVICE_LIFE_LIST )));
 					for( int i = 0; i < nDevices; ++i )
 					{
-						sCOMM200_DEVICE_LIFE_LIST cdl = (sCOMM200_DEVICE_LIFE_LIST) Marshal.PtrToStructure( (IntPtr) pTmp, typeof( sCOMM200_DEVICE_LIFE_LIST ));
+						sCOMM200_DEVICE_LIFE_LIST cdl = (sCOMM200_DEVICE_LIFE_LIST) Marshal.PtrToStructure( (IntPtr) pEntry, typeof( sCOMM200_DEVICE_LIFE_LIST ));
 						DeviceFolderBase pItem = CreateItem( ref cdl );
 						s_cIdentifiedDevices[pItem.GetDisplayName( NameOptions.InFolder )] = pItem;
 						cItems.Add( pItem );
-						++pTmp;
+						++pEntry;
 					}
 					Marshal.FreeCoTaskMem( p_sCOMM200_DEVICE_LIFE_LIST );
 				}

@@ -8,9 +8,9 @@ namespace S7200ExplorerNamespace
 	/// </summary>
 	public class NoDevicesItem : DeviceFolderBase
 	{
-		public NoDevicesItem( byte[][] PathData, LogicalAddress cAddress ) : base( cAddress, StringUtils.GetString("_NoDevices"))
+		public NoDevicesItem( byte[][] byaParentPathData, LogicalAddress cAddress ) : base( cAddress, StringUtils.GetString("_NoDevices"))
 		{
-			m_byaParentPathData = PathData;
+			m_byaParentPathData = byaParentPathData;
 			SetPidlType( ePidlTypes.NoDevices );
 		}
 	}

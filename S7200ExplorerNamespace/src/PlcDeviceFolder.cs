@@ -8,9 +8,9 @@ namespace S7200ExplorerNamespace
 	/// </summary>
 	public class PlcDeviceFolder : DeviceFolderBase
 	{
-		public PlcDeviceFolder( byte[][] PathData, string strDisplayName, LogicalAddress cAddress, eCOMM200_BASE_PLC_TYPES eBasePlcType ) : base( cAddress, strDisplayName )
+		public PlcDeviceFolder( byte[][] byaParentPathData, string strDisplayName, LogicalAddress cAddress, eCOMM200_BASE_PLC_TYPES eBasePlcType ) : base( cAddress, strDisplayName )
 		{
-			m_byaParentPathData = PathData;
+			m_byaParentPathData = byaParentPathData;
 			SetPidlType( ePidlTypes.Plc );
 		}
 	}

@@ -7,9 +7,9 @@ namespace S7200ExplorerNamespace
 	/// </summary>
 	public class UnknownDeviceFolder : DeviceFolderBase
 	{
-		public UnknownDeviceFolder( byte[][] PathData, string strDisplayName, LogicalAddress cAddress, ePidlTypes eType ) : base( cAddress, strDisplayName )
+		public UnknownDeviceFolder( byte[][] byaParentPathData, string strDisplayName, LogicalAddress cAddress, ePidlTypes eType ) : base( cAddress, strDisplayName )
 		{
-			m_byaParentPathData = PathData;
+			m_byaParentPathData = byaParentPathData;
 			SetPidlType( eType );
 		}
 	}
