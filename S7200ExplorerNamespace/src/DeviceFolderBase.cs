@@ -544,9 +544,9 @@ namespace S7200ExplorerNamespace
 			// 0, display name, parent name, then the address.
 			bw.Write((int) m_eDeviceType );
 			bw.Write( 0 );
-				bw.Write( m_strDisplayName );
-				bw.Write( m_strParentName );
-				m_cAddress.Persist(ref bw);
+			bw.Write( m_strDisplayName );
+			bw.Write( m_strParentName );
+			m_cAddress.Persist(ref bw);
 
 			return ms.ToArray();
 		}
@@ -582,8 +582,7 @@ namespace S7200ExplorerNamespace
 			// when a shortcut is saved.
 			m_nIconIndex = S7200ExplorerNamespaceClass.GetShortcutIconOrdinal( (int) m_eDeviceType );
 			m_strIconFile = S7200ExplorerNamespaceClass.GetIconFile();
-
-        }
+		}
 
 		/// <summary>
 		/// Overrides the base implementation used to recreate a valid DeviceFolder object
@@ -648,8 +647,8 @@ namespace S7200ExplorerNamespace
 				}
 				return 1;
 			}
-		// A non-device object always sorts after this device.
-		return -1;
+			// A non-device object always sorts after this device.
+			return -1;
 		} // CompareTo
 
 		/// <summary>

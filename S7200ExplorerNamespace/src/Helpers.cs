@@ -1,7 +1,5 @@
 namespace S7200ExplorerNamespace
 {
-    using System;
-
     /// <summary>
     /// Block type codes share the high byte 0xff; recipes run 0xff00 to 0xff03 and data logs 0xff80
     /// to 0xff83, so the low byte's top bit separates the two families.
